@@ -60,7 +60,6 @@ public class EnemyAI : MonoBehaviour
         switch (currentState)
         {
             case State.Chase:
-                agent.isStopped = false;
                 agent.SetDestination(playerTarget.transform.position);
                 // Both range and line of sight are needed to start attacking. Losing either one in
                 // Attack sends the enemy back to Chase.
@@ -78,6 +77,8 @@ public class EnemyAI : MonoBehaviour
 
                 if (distanceToTarget > range || !hasLineOfSight)
                 {
+                    // Only leaving Attack restarts the agent, so the spawn hold of EnemySpawning lasts.
+                    agent.isStopped = false;
                     currentState = State.Chase;
                     return;
                 }

@@ -40,8 +40,8 @@ public class EnemyBullet : MonoBehaviour
             trailParticle.gameObject.SetActive(false);
             Destroy(gameObject, 0.5f);
         }
-        // Runs on every trigger contact, so the bullet also stops on colliders that are neither
-        // the player nor layer 6.
+        // Colliders that are neither the player nor layer 6 let the bullet fly on.
+        else { return; }
         rb.linearVelocity = Vector3.zero;
     }
 }

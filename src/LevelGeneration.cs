@@ -93,8 +93,8 @@ public class LevelGeneration : MonoBehaviour
         }
 
         room.segment.SetActive(true);
-        // Rotate is relative to the segment's current rotation.
-        room.segment.transform.Rotate(0f, room.segmentRotation, 0f);
+        // The stored angle is set outright, so the room comes back as it was first shown.
+        room.segment.transform.rotation = Quaternion.Euler(0f, room.segmentRotation, 0f);
         lastScreen = room.segment;
         currentRoom = room;
         EventManager.GameplayEvents.OnRoomEntered?.Invoke(currentRoom);
@@ -112,6 +112,7 @@ public class LevelGeneration : MonoBehaviour
 
         segment.gameObject.SetActive(true);
 
+        segment.transform.rotation = Quaternion.identity;
         int rotation = SetRandomRotation(segment.transform);
 
         lastScreen = segment;
@@ -181,8 +182,8 @@ public class LevelGeneration : MonoBehaviour
     
 
     /// <summary>
-    /// Applies one of four quarter turns relative to the current rotation and returns the angle so
-    /// it can be stored.
+    /// Applies one of four quarter turns to the unturned segment and returns the angle so it can be
+    /// stored.
     /// </summary>
     int SetRandomRotation(Transform segment)
     {

@@ -65,8 +65,8 @@ public class PlayerHUDController : MonoBehaviour
             }
         }
         
-        // Try to link to PlayerSpellManager
-        var spellManagerType = Type.GetType("PlayerSpellManager") ?? 
+        // Try to link to PlayerSpells
+        var spellManagerType = Type.GetType("PlayerSpells") ?? 
                                Type.GetType("GGJ2026.GameMechanics.Player.PlayerSpellManager");
         if (spellManagerType != null)
         {

@@ -14,14 +14,14 @@ public class RaySpell : Spell
         Vector3 origin = caster.position + Vector3.up * 0.1f;
         Vector3 end = origin + forward * instance.GetRange(length);
 
-        // The capsule runs from origin to end and is then swept a further full range forward, so
-        // enemies up to twice the upgraded range are hit.
+        // The capsule runs from origin to end and is not swept further, so only enemies within the
+        // upgraded range are hit.
         RaycastHit[] hits = Physics.CapsuleCastAll(
             origin,
             end,
             radius,
             forward,
-            instance.GetRange(length)
+            0f
         );
 
         // Every enemy collider in the sweep is damaged, so an enemy with several colliders is hit
@@ -43,8 +43,7 @@ public class RaySpell : Spell
         Vector3 origin = caster.position + Vector3.up * 0.1f;
         Vector3 end = origin + forward * instance.GetRange(length);
 
-        // The gizmo shows only the origin-to-end capsule, not the extra swept distance used by
-        // Cast.
+        // The gizmo shows the same origin-to-end capsule that Cast uses.
         DrawCapsule(origin, end, radius);
     }
 
