@@ -335,8 +335,8 @@ public static class Scenes
         if (bullet != null)
         {
             ai.Set("speed", 2.5f).Set("range", 8f).Set("enemyType", EnemyAI.EnemyType.Range).Set("projectilePrefab", bullet)
-                .Set("firePointRight", Make("FirePointRight", enemy.transform, new Vector3(0.7f, 1, 0.9f)).transform)
-                .Set("firePointLeft", Make("FirePointLeft", enemy.transform, new Vector3(-0.7f, 1, 0.9f)).transform)
+                .Set("firePointRight", Make("FirePointRight", enemy.transform, new Vector3(0.5f, 1, 0.9f)).transform)
+                .Set("firePointLeft", Make("FirePointLeft", enemy.transform, new Vector3(-0.5f, 1, 0.9f)).transform)
                 .Set("particleSystemLeft", Add<ParticleSystem>("ParticlesLeft", enemy.transform));
         }
         var bar = Make("HealthBar", enemy.transform, new Vector3(0, 2.5f, 0));
