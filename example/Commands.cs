@@ -52,6 +52,10 @@ public static class Commands
         {
             Console.WriteLine(e.Message);
         }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         return true;
     }
 

@@ -14,7 +14,12 @@ using Random = UnityEngine.Random;
 /// <summary>Loads the start's scenes and drives them with the start's own commands.</summary>
 static class Game
 {
-    static Game() => Scenes.Register();
+    /// <summary>Game time runs on from start-up as in Unity; two seconds in, EnemyAI's first cooldown is over whatever order the tests run in.</summary>
+    static Game()
+    {
+        Scenes.Register();
+        PlayerLoop.Run(2f);
+    }
 
     public static void Load(int scene, int seed = 1)
     {

@@ -67,6 +67,10 @@ public class LevelTests
         Assert.Contains(Game.Doors[1], Game.Rooms[1].openDoors);
 
         Game.Run("wait 1");
+        // The kill count starts again from zero in each room.
+        Game.All<EnemyHealth>()[0].TakeDamage(1000);
+        Game.Run("wait 0.02");
+        Assert.False(Game.Rooms[1].isCleared);
         Game.KillAll();
         Game.GoThrough(Game.Doors[1]);
         Assert.Equal(Vector2.zero, Game.Coordinates);

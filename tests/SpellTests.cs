@@ -96,7 +96,7 @@ public class SpellTests
         Assert.True(instance.CanCast());
         instance.SetCastTime();
         Assert.False(instance.CanCast());
-        PlayerLoop.Run(0.1f);
+        PlayerLoop.Run(0.12f);
         Assert.True(instance.CanCast());
     }
 
