@@ -106,10 +106,6 @@ public static class Scenes
         return source;
     }
 
-    static Button MakeButton(string name, Transform parent) => Add<Button>(name, parent);
-
-    static Slider MakeSlider(string name, Transform parent) => Add<Slider>(name, parent);
-
     static void MainMenu()
     {
         var menu = Make("MainMenu");
@@ -119,14 +115,14 @@ public static class Scenes
         var credits = Make("CreditsPanel");
         menu.AddComponent<MainMenuManager>()
             .Set("mainMenuPanel", main).Set("optionsPanel", options).Set("creditsPanel", credits)
-            .Set("playBtn", MakeButton("Play", main.transform)).Set("optionsBtn", MakeButton("Options", main.transform))
-            .Set("creditsBtn", MakeButton("Credits", main.transform)).Set("exitBtn", MakeButton("Exit", main.transform))
-            .Set("returnToMainMenuFromOptionsBtn", MakeButton("OptionsBack", options.transform))
-            .Set("returnToMainMenuFromCreditsBtn", MakeButton("CreditsBack", credits.transform))
-            .Set("masterVolumeSlider", MakeSlider("Master", options.transform))
-            .Set("musicVolumeSlider", MakeSlider("Music", options.transform))
-            .Set("ambienceVolumeSlider", MakeSlider("Ambience", options.transform))
-            .Set("sfxVolumeSlider", MakeSlider("SFX", options.transform));
+            .Set("playBtn", Add<Button>("Play", main.transform)).Set("optionsBtn", Add<Button>("Options", main.transform))
+            .Set("creditsBtn", Add<Button>("Credits", main.transform)).Set("exitBtn", Add<Button>("Exit", main.transform))
+            .Set("returnToMainMenuFromOptionsBtn", Add<Button>("OptionsBack", options.transform))
+            .Set("returnToMainMenuFromCreditsBtn", Add<Button>("CreditsBack", credits.transform))
+            .Set("masterVolumeSlider", Add<Slider>("Master", options.transform))
+            .Set("musicVolumeSlider", Add<Slider>("Music", options.transform))
+            .Set("ambienceVolumeSlider", Add<Slider>("Ambience", options.transform))
+            .Set("sfxVolumeSlider", Add<Slider>("SFX", options.transform));
     }
 
     static void Level()
@@ -215,7 +211,7 @@ public static class Scenes
         var buttons = new UpgradeButton[3];
         for (int i = 0; i < 3; i++)
         {
-            var button = MakeButton("Upgrade" + (i + 1), panel.transform).gameObject;
+            var button = Add<Button>("Upgrade" + (i + 1), panel.transform).gameObject;
             buttons[i] = button.AddComponent<UpgradeButton>();
             buttons[i].titleText = Add<TMP_Text>("Title", button.transform);
             buttons[i].descriptionText = Add<TMP_Text>("Description", button.transform);
@@ -233,7 +229,7 @@ public static class Scenes
         var menu = deathMenu.AddComponent<GameMenu>();
         foreach (var (name, action) in new (string, UnityAction)[] { ("Restart", menu.Restart), ("MainMenu", menu.MainMenu) })
         {
-            var button = MakeButton(name, deathMenu.transform);
+            var button = Add<Button>(name, deathMenu.transform);
             var animate = button.gameObject.AddComponent<OnButtonAnimate>();
             button.onClick.AddListener(animate.OnClickAnimate);
             animate.Get<UnityEvent>("OnClick").AddListener(action);
@@ -253,7 +249,7 @@ public static class Scenes
         player.AddComponent<PlayerHealth>().Set("damagedSFX", new AudioClip("PlayerHurt")).Set("deathMenu", deathMenu)
             .playerHP = Add<Image>("PlayerHPBar");
 
-        var hand = Make("SwordHand", player.transform, new Vector3(0, 0, 0));
+        var hand = Make("SwordHand", player.transform);
         var sword = Make("Sword", hand.transform, new Vector3(0, 1, 1.2f));
         var swordCollider = Box(sword, Vector3.zero, new Vector3(2, 1, 1.6f), true);
         swordCollider.enabled = false;

@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new(0, 0, 0);
         public static Vector3 one => new(1, 1, 1);
         public static Vector3 up => new(0, 1, 0);
@@ -86,7 +85,6 @@ namespace UnityEngine
         /// <summary>Unity's order: z, then x, then y, about the world axes.</summary>
         public static Quaternion Euler(float x, float y, float z) =>
             AxisAngle(Vector3.up, y) * AxisAngle(Vector3.right, x) * AxisAngle(Vector3.forward, z);
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
         public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -177,7 +175,6 @@ namespace UnityEngine
         public static Color green => new(0, 1, 0);
         public static Color yellow => new(1, 0.92156863f, 0.015686275f);
         public static Color white => new(1, 1, 1);
-        public static Color black => new(0, 0, 0);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 

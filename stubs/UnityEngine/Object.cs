@@ -119,7 +119,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
@@ -136,7 +135,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { m_Enabled = value; PlayerLoop.Refresh(this); }
         }
-        public bool isActiveAndEnabled => live;
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new();
 

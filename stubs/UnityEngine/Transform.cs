@@ -47,7 +47,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
 
         public Transform Find(string n) => children.Find(c => c.name == n);
 
