@@ -65,7 +65,7 @@ public class CombatTests
         Game.Run("move 0 1", "wait 1", "move 0 0", "wait 0.1");
         Assert.Equal(-1f, player.position.z, 3);
         Game.Run("aim 1920 540", "wait 0.5");
-        var ray = Camera.main.ScreenPointToRay(new Vector3(1920, 540));
+        var ray = Camera.main.ScreenPointToRay(new Vector2(1920, 540));
         new Plane(Vector3.up, player.position).Raycast(ray, out float distance);
         var toMouse = ray.GetPoint(distance) - player.position;
         Assert.True(Vector3.Angle(player.forward, toMouse) < 1f);
