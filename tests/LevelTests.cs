@@ -38,11 +38,11 @@ public class LevelTests
         Assert.Contains("No unlocked spells to upgrade!", output);
         Assert.Null(GameObject.Find("UpgradePanel"));
         Game.Run("wait 1.1");
-        var panels = Game.Doors[0].GetComponentsInChildrenOf<DoorAnimation>();
-        Assert.Equal(new[] { -5f, 5f }, panels.Select(p => p.transform.localPosition.x));
+        float Panel(string side) => Game.Doors[0].transform.Find("Panel" + side).localPosition.x;
+        Assert.Equal((-5f, 5f), (Panel("Left"), Panel("Right")));
         Game.Doors[0].CloseDoor();
         Game.Run("wait 1.1");
-        Assert.Equal(1.617414f, Game.Doors[0].GetComponentsInChildrenOf<DoorAnimation>()[1].transform.localPosition.x, 4);
+        Assert.Equal(1.617414f, Panel("Right"), 4);
     }
 
     [Fact]
@@ -131,10 +131,4 @@ public class LevelTests
             Assert.All(doors.Where((d, i) => i != (int)position), d => Assert.False(d.activeSelf));
         }
     }
-}
-
-static class Hierarchy
-{
-    public static T[] GetComponentsInChildrenOf<T>(this Component c) where T : Component =>
-        Game.All<T>().Where(x => x.transform.parent == c.transform).OrderBy(x => x.transform.localPosition.x).ToArray();
 }
