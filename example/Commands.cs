@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UIElements;
 using TMPro;
@@ -78,7 +79,7 @@ public static class Commands
         Object.FindFirstObjectByType<UIDocument>()?.rootVisualElement.Q<VisualElement>("Spell" + slot)?.Q<UnityEngine.UIElements.Button>()
         ?? throw new InvalidOperationException($"No HUD button Spell{slot}");
 
-    /// <summary>What the scene shows: the player, the room and its doors, enemies, pickups, spells and upgrade choices.</summary>
+    /// <summary>What the scene shows: the player, the room and its doors, enemies, pickups, spells, upgrade choices, the uGUI buttons and sliders on screen and, on the menu, the mixer's volumes.</summary>
     public static string State()
     {
         var text = new System.Text.StringBuilder();
@@ -110,6 +111,13 @@ public static class Commands
         }
         foreach (var button in Object.FindObjectsByType<UpgradeButton>())
             text.AppendLine($"{button.name}: {button.titleText.text} | {button.descriptionText.text.Trim().Replace("\n", "; ")}");
+        var buttons = Object.FindObjectsByType<Button>();
+        if (buttons.Length > 0) text.AppendLine($"Buttons: {string.Join(", ", buttons.Select(b => b.name))}");
+        foreach (var slider in Object.FindObjectsByType<Slider>())
+            text.AppendLine($"Slider {slider.name} {slider.value.ToString("F2", CultureInfo.InvariantCulture)}");
+        if (SceneManager.GetActiveScene().buildIndex == 0)
+            foreach (var volume in new[] { "MasterVolume", "MusicVolume", "AmbienceVolume", "SFXVolume" })
+                if (Scenes.Mixer.GetFloat(volume, out float dB)) text.AppendLine($"{volume} {dB.ToString("F2", CultureInfo.InvariantCulture)} dB");
         return text.ToString();
     }
 }

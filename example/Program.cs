@@ -7,5 +7,7 @@ bool running = true;
 Application.quitting += () => running = false;
 Scenes.Register();
 SceneManager.LoadScene(0);
+// As in Unity, the first frame with every Start runs before any input.
+PlayerLoop.Frame();
 Console.WriteLine(Commands.Usage);
 while (running && Console.ReadLine() is string line && Commands.Run(line)) { }

@@ -23,8 +23,9 @@ public class EnemyHealth : MonoBehaviour, IHealth
     }
     public void TakeDamage(float amount)
     {
-        // Zero or negative amounts are ignored, so damage can never heal.
-        if (amount <= 0f) { return; }
+        // Zero or negative amounts are ignored, so damage can never heal. A hit on an enemy already
+        // at zero health does nothing, so a death is reported once.
+        if (amount <= 0f || CurrentHealth <= 0f) { return; }
 
         CurrentHealth -= amount;
         CurrentHealth = Mathf.Clamp(CurrentHealth, 0, maxHealth); // ensure it never exceeds max or drops below 0

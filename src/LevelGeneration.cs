@@ -68,18 +68,19 @@ public class LevelGeneration : MonoBehaviour
     }
 
     /// <summary>
-    /// An uncleared room closes every door. A cleared room reopens only its stored doors.
+    /// Every door the room does not keep open closes. A cleared room then reopens only its stored
+    /// doors; those are not closed first, since reopening does not reach panels that stand open.
     /// </summary>
     void OpenGeneratedRoom(Room room)
     {
-        if (!room.isCleared)
+        foreach (Door door in doors)
         {
-            foreach (Door door in doors)
+            if (!room.isCleared || !room.openDoors.Contains(door))
             {
                 door.CloseDoor();
             }
         }
-        else
+        if (room.isCleared)
         {
             foreach (Door d in room.openDoors)
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: box and sphere colliders, rigidbodies moved by their velocity, queries and trigger messages.
+// Stand-in for Unity's physics: box and sphere colliders, rigidbodies moved by their velocity and stopped by solid colliders, queries and trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -175,11 +175,27 @@ namespace UnityEngine
             return false;
         }
 
+        static bool Touching(Collider a, Collider b) => (a.WorldCenter - b.WorldCenter).magnitude <= a.Reach + b.Reach && Overlap(a, b);
+
+        /// <summary>Moves a body axis by axis; the part of its move that would push its solid colliders into another object's solid collider, one they did not touch before, is undone.</summary>
+        static void Move(Rigidbody body, Vector3 move)
+        {
+            var solid = All(-1, QueryTriggerInteraction.Ignore);
+            var own = solid.Where(c => ReferenceEquals(c.GetComponentInParent<Rigidbody>(), body)).ToList();
+            var others = solid.Except(own).ToList();
+            var before = others.Where(o => own.Any(c => Touching(c, o))).ToHashSet();
+            foreach (var part in new[] { new Vector3(move.x, 0, 0), new Vector3(0, move.y, 0), new Vector3(0, 0, move.z) })
+            {
+                body.position += part;
+                if (others.Any(o => !before.Contains(o) && own.Any(c => Touching(c, o)))) body.position -= part;
+            }
+        }
+
         /// <summary>One fixed step: moves non-kinematic bodies, then sends OnTriggerEnter for each new trigger contact.</summary>
         internal static void Simulate(float step)
         {
             foreach (var body in PlayerLoop.ActiveObjects().SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
-                if (!body.isKinematic) body.position += body.linearVelocity * step;
+                if (!body.isKinematic) Move(body, body.linearVelocity * step);
             var all = All(-1, QueryTriggerInteraction.Collide);
             var bodies = all.Select(c => c.GetComponentInParent<Rigidbody>()).ToList();
             var now = new HashSet<(int, int)>();
@@ -189,7 +205,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (!(a.isTrigger || b.isTrigger) || bodies[i] is null && bodies[j] is null || ReferenceEquals(bodies[i], bodies[j])) continue;
-                    if ((a.WorldCenter - b.WorldCenter).magnitude > a.Reach + b.Reach || !Overlap(a, b)) continue;
+                    if (!Touching(a, b)) continue;
                     var key = (Math.Min(a.id, b.id), Math.Max(a.id, b.id));
                     now.Add(key);
                     if (!touching.Contains(key)) entered.Add((a, b));
