@@ -48,6 +48,7 @@ public class CombatTests
         var point = Game.Rooms[0].segment.transform.Find("PickupPoint");
         Assert.Equal(point.position.x, first.transform.position.x, 3);
         EventManager.GameplayEvents.OnRoomEntered(new Room { isCleared = true });
+        Assert.Single(Game.All<SpellPickup>());
         for (int i = 0; i < 5; i++) EventManager.GameplayEvents.OnRoomEntered(new Room());
         var masks = Game.All<SpellPickup>().Select(p => p.Get<Spell>("spellToUnlock")).ToArray();
         Assert.Equal(4, masks.Length);
@@ -78,10 +79,8 @@ public class CombatTests
         var player = Game.Player.transform;
         Game.Run("move 0 -1", "dash", "move 0 0", "wait 0.3");
         Assert.Equal(-9.2f, player.position.z, 3);
-        Game.Run("move 1 0", "dash", "move 0 0", "wait 0.3");
-        Assert.Equal(0f, player.position.x, 3);
-        Game.Run("wait 0.5", "move 1 0", "dash", "move 0 0", "wait 0.3");
-        Assert.Equal(5f, player.position.x, 3);
+        Assert.DoesNotContain("Dash", Game.Run("dash", "wait 0.8"));
+        Assert.Contains("one-shot Dash", Game.Run("dash"));
     }
 
     [Fact]
@@ -189,8 +188,11 @@ public class CombatTests
         Game.Run("wait 0.1");
         Assert.Equal(0f, Quaternion.Angle(bar.rotation, Camera.main.transform.rotation), 1);
         var death = Game.Output(() => enemy.TakeDamage(100));
+        // A second hit before Destroy takes effect does nothing.
+        var again = Game.Output(() => enemy.TakeDamage(10));
         EventManager.GameplayEvents.OnEnemyKilled -= kill;
         Assert.Contains("one-shot EnemyDeath", death);
+        Assert.DoesNotContain("one-shot", again);
         Assert.Equal(1, kills);
         Game.Run("wait 0.02");
         Assert.True(enemy == null);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -50,10 +51,13 @@ public class LevelTests
     {
         Game.Level(3);
         var first = Game.Rooms[0];
-        Game.KillAll();
         var up = Game.Doors[0];
-        Game.Player.transform.position = up.transform.position;
-        Game.Run("wait 0.3");
+        Game.Player.transform.position = new Vector3(0, 0, 7);
+        Game.Run("move 0 1", "wait 0.5");
+        // A closed door stops the player; an open one lets it in.
+        Assert.InRange(Game.Player.transform.position.z, 8.5f, 9f);
+        Game.KillAll();
+        Game.Run("move 0 0", "wait 0.3");
         Assert.False(Game.Player.GetComponent<PlayerMovement>().enabled);
         Assert.InRange(Game.One<EnterDoor>().Get<UnityEngine.UI.Image>("fadePanel").color.a, 0.1f, 0.9f);
         Game.Run("wait 0.8");
@@ -78,7 +82,10 @@ public class LevelTests
         Assert.True(first.segment.activeSelf);
         Assert.Equal(0f, Turn(first), 1);
         Assert.Empty(Game.All<EnemyHealth>());
-        Assert.All(first.openDoors, d => Assert.True(d.IsOpen()));
+        // Only the stored doors stand open, panels too.
+        Game.Run("wait 1");
+        Assert.All(Game.Doors, d => Assert.Equal(first.openDoors.Contains(d) ? (true, 5f) : (false, 1.6174f),
+            (d.IsOpen(), MathF.Round(d.transform.Find("PanelRight").localPosition.x, 4))));
     }
 
     [Fact]
@@ -105,30 +112,19 @@ public class LevelTests
     }
 
     [Fact]
-    public void DoorsOpenAndCloseThroughTheirTriggerAndReportIt()
-    {
-        Game.Level();
-        var door = Game.Doors[2];
-        door.OpenDoor();
-        Assert.True(door.IsOpen());
-        Assert.False(door.Get<BoxCollider>("b_collider").enabled);
-        door.CloseDoor();
-        Assert.False(door.IsOpen());
-        Assert.True(door.Get<BoxCollider>("b_collider").enabled);
-    }
-
-    [Fact]
     public void ASegmentOpensEachDoorByPositionAndRecordsIt()
     {
         Game.Level();
         foreach (DoorPosition position in new[] { DoorPosition.Up, DoorPosition.Down, DoorPosition.Left, DoorPosition.Right })
         {
+            // Up hides its object, the others show theirs; each starts the other way.
+            bool start = position == DoorPosition.Up;
             var segment = new GameObject("Segment").AddComponent<LevelSegment>();
             var doors = Enumerable.Range(0, 4).Select(i => new GameObject("Door" + i)).ToArray();
-            foreach (var d in doors) d.SetActive(false);
+            foreach (var d in doors) d.SetActive(start);
             segment.Set("doors", doors).OpenDoor(position);
             Assert.Equal(new Dictionary<DoorPosition, bool> { [position] = true }, segment.isDoorOpen);
-            Assert.All(doors.Where((d, i) => i != (int)position), d => Assert.False(d.activeSelf));
+            Assert.Equal(Enumerable.Range(0, 4).Select(i => i == (int)position ? !start : start), doors.Select(d => d.activeSelf));
         }
     }
 }

@@ -31,21 +31,12 @@ public class MenuTests
     {
         Game.Load(0);
         Game.Run("click Options", "slider Master 0.5", "slider Music 0.1", "slider SFX 0", "slider Ambience 1", "click OptionsBack");
-        Scenes.Mixer.GetFloat("MasterVolume", out float master);
-        Scenes.Mixer.GetFloat("MusicVolume", out float music);
-        Scenes.Mixer.GetFloat("SFXVolume", out float sfx);
-        Assert.Equal(-6.02f, master, 2);
-        Assert.Equal(-20f, music, 3);
-        Assert.Equal(-80f, sfx);
         Scenes.Mixer.SetFloat("AmbienceVolume", -40f);
-        Game.Run("click Options");
-        float Slider(string name) => GameObject.Find(name).GetComponent<Slider>().value;
-        Assert.Equal(0.5f, Slider("Master"), 3);
-        Assert.Equal(0.1f, Slider("Music"), 3);
-        Assert.Equal(0.0001f, Slider("SFX"), 5);
-        Assert.Equal(0.01f, Slider("Ambience"), 3);
-        Scenes.Mixer.GetFloat("AmbienceVolume", out float ambience);
-        Assert.Equal(-40f, ambience);
+        var state = Game.Run("click Options", "state");
+        foreach (var line in new[] { "MasterVolume -6.02 dB", "MusicVolume -20.00 dB", "SFXVolume -80.00 dB", "AmbienceVolume -40.00 dB",
+            "Slider Master 0.50", "Slider Music 0.10", "Slider Ambience 0.01" })
+            Assert.Contains(line, state);
+        Assert.Equal(0.0001f, GameObject.Find("SFX").GetComponent<Slider>().value, 5);
     }
 
     [Fact]
