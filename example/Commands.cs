@@ -116,7 +116,7 @@ public static class Commands
         foreach (var slider in Object.FindObjectsByType<Slider>())
             text.AppendLine($"Slider {slider.name} {slider.value.ToString("F2", CultureInfo.InvariantCulture)}");
         if (SceneManager.GetActiveScene().buildIndex == 0)
-            foreach (var volume in new[] { "MasterVolume", "MusicVolume", "AmbienceVolume", "SFXVolume" })
+            foreach (var volume in Scenes.Volumes)
                 if (Scenes.Mixer.GetFloat(volume, out float dB)) text.AppendLine($"{volume} {dB.ToString("F2", CultureInfo.InvariantCulture)} dB");
         return text.ToString();
     }

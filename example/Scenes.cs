@@ -20,7 +20,9 @@ public static class Scenes
 {
     public const int Walls = 6, DoorPanels = 8;
 
-    public static readonly AudioMixer Mixer = new("MasterVolume", "MusicVolume", "AmbienceVolume", "SFXVolume");
+    /// <summary>The mixer's exposed volumes.</summary>
+    public static readonly string[] Volumes = { "MasterVolume", "MusicVolume", "AmbienceVolume", "SFXVolume" };
+    public static readonly AudioMixer Mixer = new(Volumes);
     public static readonly AOESpell Nova = Spell<AOESpell>("Fire Nova", 15f, 2f);
     public static readonly ConeSpell Frost = Spell<ConeSpell>("Frost Cone", 12f, 1.5f);
     public static readonly RaySpell Lightning = Spell<RaySpell>("Lightning Ray", 20f, 2f);

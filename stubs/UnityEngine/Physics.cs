@@ -178,9 +178,8 @@ namespace UnityEngine
         static bool Touching(Collider a, Collider b) => (a.WorldCenter - b.WorldCenter).magnitude <= a.Reach + b.Reach && Overlap(a, b);
 
         /// <summary>Moves a body axis by axis; the part of its move that would push its solid colliders into another object's solid collider, one they did not touch before, is undone.</summary>
-        static void Move(Rigidbody body, Vector3 move)
+        static void Move(Rigidbody body, Vector3 move, List<Collider> solid)
         {
-            var solid = All(-1, QueryTriggerInteraction.Ignore);
             var own = solid.Where(c => ReferenceEquals(c.GetComponentInParent<Rigidbody>(), body)).ToList();
             var others = solid.Except(own).ToList();
             var before = others.Where(o => own.Any(c => Touching(c, o))).ToHashSet();
@@ -194,8 +193,9 @@ namespace UnityEngine
         /// <summary>One fixed step: moves non-kinematic bodies, then sends OnTriggerEnter for each new trigger contact.</summary>
         internal static void Simulate(float step)
         {
+            var solid = All(-1, QueryTriggerInteraction.Ignore);
             foreach (var body in PlayerLoop.ActiveObjects().SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
-                if (!body.isKinematic) Move(body, body.linearVelocity * step);
+                if (!body.isKinematic) Move(body, body.linearVelocity * step, solid);
             var all = All(-1, QueryTriggerInteraction.Collide);
             var bodies = all.Select(c => c.GetComponentInParent<Rigidbody>()).ToList();
             var now = new HashSet<(int, int)>();
