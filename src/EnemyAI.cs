@@ -164,11 +164,11 @@ public class EnemyAI : MonoBehaviour
         }
 
         GameObject projectileRight = Instantiate(projectilePrefab, firePointRight.position, firePointRight.rotation);
-        GameObject projectileLeft = Instantiate(projectilePrefab, firePointLeft.position, firePointLeft.rotation);
+        GameObject projectileLeft = firePointLeft ? Instantiate(projectilePrefab, firePointLeft.position, firePointLeft.rotation) : null;
 
         // The projectile prefab must carry an EnemyBullet component for the damage to be assigned.
         projectileRight.GetComponent<EnemyBullet>().damage = damage;
-        projectileLeft.GetComponent<EnemyBullet>().damage = damage;
+        if (projectileLeft) projectileLeft.GetComponent<EnemyBullet>().damage = damage;
     }
     bool HasLineOfSight()
     {

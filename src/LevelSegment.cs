@@ -22,17 +22,17 @@ public class LevelSegment : MonoBehaviour
                 break;
 
             case DoorPosition.Down:
-                doors[1].SetActive(true);
+                doors[1].SetActive(false);
                 isDoorOpen[DoorPosition.Down] = true;
                 break;
 
             case DoorPosition.Left:
-                doors[2].SetActive(true);
+                doors[2].SetActive(false);
                 isDoorOpen[DoorPosition.Left] = true;
                 break;
 
             case DoorPosition.Right:
-                doors[3].SetActive(true);
+                doors[3].SetActive(false);
                 isDoorOpen[DoorPosition.Right] = true;
                 break;
         }

@@ -57,8 +57,10 @@ public class PlayerMovement : MonoBehaviour
     private void OnDisable()
     {
         mousePositionAction.action.Disable();
-        // Stops any running dash tween so it does not keep moving a disabled body.
+        // Stops any running dash tween so it does not keep moving a disabled body, and ends the dash
+        // so that the body moves again once enabled.
         rb.DOKill();
+        StopDash();
     }
 
     public void OnMove(InputAction.CallbackContext context)
@@ -160,7 +162,7 @@ public class PlayerMovement : MonoBehaviour
         {
             // Stops wallOffset short of the hit. With a wall 3 units ahead and an offset of 0.3,
             // the dash covers 2.7 units.
-            targetPos = hit.point - dashDirection * wallOffset;
+            targetPos = rb.position + dashDirection * (hit.distance - wallOffset);
         }
         
         // Stop Velocity

@@ -17,8 +17,8 @@ public class SpawnPickups : MonoBehaviour
             return;
         }
 
-        // Only spawn points that are active in the hierarchy at the moment of entry are added as
-        // candidates.
+        // Only spawn points that are active in the hierarchy at the moment of entry are candidates.
+        availableSpawnPoints.Clear();
         foreach (GameObject spawnPoint in spawnPoints)
         {
             if (spawnPoint.activeInHierarchy)

@@ -45,9 +45,8 @@ public class UpgradeButton : MonoBehaviour
 
         if (choice.spell.spell is ProjectileSpell projectileSpell)
         {
-            // The preview speed is fixed at 10 regardless of the spell's actual speed or earlier
-            // speed upgrades.
-            speed = 10f; // base speed assumed
+            // The preview starts from the spell's own speed with the earlier upgrades applied.
+            speed = choice.spell.GetSpeed(projectileSpell.speed);
             newSpeed = choice.upgrade.ModifySpeed(speed);
             if (speed != newSpeed)
                 desc += $"Speed: {speed} -> {newSpeed}\n";

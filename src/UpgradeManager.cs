@@ -47,9 +47,8 @@ public class UpgradeManager : MonoBehaviour
 	    // Pick 3 random upgrades from the global pool
 	    List<SpellUpgrade> chosenUpgrades = new List<SpellUpgrade>();
 	    // Draws distinct upgrades until three are chosen or the pool runs out; duplicates in
-	    // allUpgrades count as one entry, which can stop the loop from ever finishing if there are
-	    // fewer than three distinct entries.
-	    while (chosenUpgrades.Count < 3 && chosenUpgrades.Count < allUpgrades.Count)
+	    // allUpgrades count as one entry.
+	    while (chosenUpgrades.Count < 3 && chosenUpgrades.Count < new HashSet<SpellUpgrade>(allUpgrades).Count)
 	    {
 	        var randUpgrade = allUpgrades[Random.Range(0, allUpgrades.Count)];
 	        if (!chosenUpgrades.Contains(randUpgrade))

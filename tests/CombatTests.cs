@@ -43,13 +43,23 @@ public class CombatTests
     [Fact]
     public void EachUnclearedRoomPlacesOneMaskAndNoMaskTwice()
     {
-        Game.Level();
+        Game.Level(2);
         var first = Assert.Single(Game.All<SpellPickup>());
         var point = Game.Rooms[0].segment.transform.Find("PickupPoint");
         Assert.Equal(point.position.x, first.transform.position.x, 3);
         EventManager.GameplayEvents.OnRoomEntered(new Room { isCleared = true });
         Assert.Single(Game.All<SpellPickup>());
-        for (int i = 0; i < 5; i++) EventManager.GameplayEvents.OnRoomEntered(new Room());
+        // Each new room places its mask at its own pickup point, never at one of a room left behind.
+        var placed = Game.All<SpellPickup>().ToList();
+        for (int i = 0; i < 3; i++)
+        {
+            EventManager.GameplayEvents.OnDoorEntered(Game.Doors[i == 0 ? 0 : 2]);
+            var mask = Assert.Single(Game.All<SpellPickup>().Except(placed));
+            placed.Add(mask);
+            var at = Game.Rooms.Last().segment.transform.Find("PickupPoint").position - mask.transform.position;
+            Assert.Equal(0f, new Vector3(at.x, 0, at.z).magnitude, 3);
+        }
+        for (int i = 0; i < 2; i++) EventManager.GameplayEvents.OnRoomEntered(new Room());
         var masks = Game.All<SpellPickup>().Select(p => p.Get<Spell>("spellToUnlock")).ToArray();
         Assert.Equal(4, masks.Length);
         Assert.Equal(4, masks.Distinct().Count());
@@ -78,9 +88,17 @@ public class CombatTests
         Game.Level();
         var player = Game.Player.transform;
         Game.Run("move 0 -1", "dash", "move 0 0", "wait 0.3");
-        Assert.Equal(-9.2f, player.position.z, 3);
+        Assert.Equal((0f, -9.2f), (player.position.y, MathF.Round(player.position.z, 3)));
         Assert.DoesNotContain("Dash", Game.Run("dash", "wait 0.8"));
         Assert.Contains("one-shot Dash", Game.Run("dash"));
+        // Switched off mid-dash and on again, the player moves at once.
+        var movement = Game.Player.GetComponent<PlayerMovement>();
+        player.position = new Vector3(0, 0, -6);
+        Game.Run("wait 1.1", "dash", "wait 0.05");
+        movement.enabled = false;
+        movement.enabled = true;
+        Game.Run("move 1 0", "wait 0.5");
+        Assert.Equal(2.5f, player.position.x, 1);
     }
 
     [Fact]

@@ -117,14 +117,12 @@ public class LevelTests
         Game.Level();
         foreach (DoorPosition position in new[] { DoorPosition.Up, DoorPosition.Down, DoorPosition.Left, DoorPosition.Right })
         {
-            // Up hides its object, the others show theirs; each starts the other way.
-            bool start = position == DoorPosition.Up;
+            // Opening hides that side's door object alone.
             var segment = new GameObject("Segment").AddComponent<LevelSegment>();
             var doors = Enumerable.Range(0, 4).Select(i => new GameObject("Door" + i)).ToArray();
-            foreach (var d in doors) d.SetActive(start);
             segment.Set("doors", doors).OpenDoor(position);
             Assert.Equal(new Dictionary<DoorPosition, bool> { [position] = true }, segment.isDoorOpen);
-            Assert.Equal(Enumerable.Range(0, 4).Select(i => i == (int)position ? !start : start), doors.Select(d => d.activeSelf));
+            Assert.Equal(Enumerable.Range(0, 4).Select(i => i != (int)position), doors.Select(d => d.activeSelf));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -121,5 +122,10 @@ public class SpellTests
         Assert.Null(GameObject.Find("UpgradePanel"));
         Assert.Equal(new[] { chosen.upgrade }, chosen.spell.upgrades);
         Assert.Equal(chosen.upgrade.ModifyDamage(damage), chosen.spell.GetDamage());
+        // A pool of two upgrades, one listed three times, offers both and returns.
+        var manager = Game.One<UpgradeManager>();
+        manager.allUpgrades = new() { Scenes.Upgrades[0], Scenes.Upgrades[0], Scenes.Upgrades[0], Scenes.Upgrades[1] };
+        Assert.True(Task.Run(manager.ShowUpgradeChoices).Wait(5000));
+        Assert.Equal(Scenes.Upgrades.Take(2).ToHashSet(), buttons.Take(2).Select(b => b.Get<UpgradeChoice>("choice").upgrade).ToHashSet());
     }
 }
