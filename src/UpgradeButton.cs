@@ -95,11 +95,11 @@ public class UpgradeButton : MonoBehaviour
         float baseCooldown = baseSpell.baseCooldown;
 
         float baseRange = 1f; // placeholder if you don't know base range
-        if (baseSpell is ProjectileSpell ps) baseRange = 10f; // example
+        if (baseSpell is ProjectileSpell) baseRange = 10f; // example
         else if (baseSpell is RaySpell rs) baseRange = rs.length;
 
         float baseSpeed = 0f;
-        if (baseSpell is ProjectileSpell) baseSpeed = (baseSpell as ProjectileSpell).speed;
+        if (baseSpell is ProjectileSpell projectileSpell) baseSpeed = projectileSpell.speed;
 
         // Compute new stats
         float newDamage = instance.GetDamage();
