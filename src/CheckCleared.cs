@@ -22,7 +22,7 @@ public class CheckCleared : MonoBehaviour
         }
     }
 
-    void GetEnemyCount(int count)
+    void SetEnemyCount(int count)
     {
         enemyCount = count;
     }
@@ -35,14 +35,14 @@ public class CheckCleared : MonoBehaviour
     void OnEnable()
     {
         EventManager.GameplayEvents.OnEnemyKilled += EnemyKilled;
-        EventManager.GameplayEvents.OnSetEnemyCount += GetEnemyCount;
+        EventManager.GameplayEvents.OnSetEnemyCount += SetEnemyCount;
         // The kill count resets on clear, so each room counts from zero.
         EventManager.GameplayEvents.OnRoomCleared += ClearKillCount;
     }
     void OnDisable()
     {
         EventManager.GameplayEvents.OnEnemyKilled -= EnemyKilled;
-        EventManager.GameplayEvents.OnSetEnemyCount -= GetEnemyCount;
+        EventManager.GameplayEvents.OnSetEnemyCount -= SetEnemyCount;
         EventManager.GameplayEvents.OnRoomCleared -= ClearKillCount;
     }
 }
